@@ -15,7 +15,7 @@ namespace valmetra.Zugferd
         /// </summary>
         /// <param name="value">German unit as string</param>
         /// <returns>Related enum</returns>
-        public static UnitOfMeasurement TranslateStringToUnit(string value)
+        public static UnitOfMeasurement TranslateStringToUnit(this string value)
         {
             // Matching is exact and case-sensitive, with no trimming. "stk." or "Stk. " falls
             // through to UNIT, and so does null, since a switch on a null string takes the default
@@ -105,7 +105,7 @@ namespace valmetra.Zugferd
         /// </summary>
         /// <param name="measurement">unit as Enum</param>
         /// <returns>Related unit as string</returns>
-        public static string TranslateUnitToString(UnitOfMeasurement measurement)
+        public static string TranslateUnitToString(this UnitOfMeasurement measurement)
         {
             // Dispatches on the code string rather than the enum value, so a new enum member needs
             // a case here with its exact code.

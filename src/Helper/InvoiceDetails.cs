@@ -1,5 +1,3 @@
-using ZUGFeRD;
-
 namespace valmetra.Zugferd.Helper
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using ZUGFeRD;
 
 namespace valmetra.Zugferd.Helper
 {
