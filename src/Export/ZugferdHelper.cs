@@ -58,7 +58,8 @@ namespace valmetra.Zugferd.Export
         public static Invoice ReadFromXml(string filePath)
         {
             Init();
-            var invoice = _formatter.toModel(new FileInputStream(filePath));
+            using var inputStream = new FileInputStream(filePath);
+            var invoice = _formatter.toModel(inputStream);
             return CreateZugferdInvoiceFromInvoice(invoice);
         }
 
@@ -154,10 +155,11 @@ namespace valmetra.Zugferd.Export
         public static void AppendPdfWithZugferdXml(string sourcePdfPath, string xmlPath, string destinationPath)
         {
             Init();
-            var invoice = _formatter.toModel(new FileInputStream(xmlPath));
+            using var xmlStream = new FileInputStream(xmlPath);
+            var invoice = _formatter.toModel(xmlStream);
 
-            var inputStream = new FileInputStream(sourcePdfPath);
-            var outputStream = new FileOutputStream(destinationPath);
+            using var inputStream = new FileInputStream(sourcePdfPath);
+            using var outputStream = new FileOutputStream(destinationPath);
             _handler.appendInvoice(invoice, inputStream, outputStream);
         }
 
@@ -250,8 +252,9 @@ namespace valmetra.Zugferd.Export
 
         /// <summary>
         /// When there are no payment terms, DueTo falls back to the current local time and the
-        /// description stays empty. TaxBasisTotalAmount is read from the line total, the same value
-        /// as Total. Only the first payment terms entry and the first payment means entry are read.
+        /// description stays empty. Total and TaxBasisTotalAmount are both read from the tax basis
+        /// total, where Total is written. Only the first payment terms entry and the first payment
+        /// means entry are read.
         /// </summary>
         private static TradeSettlement CreateTradeSettlementFromInvoice(io.konik.zugferd.Invoice invoice)
         {
@@ -264,7 +267,7 @@ namespace valmetra.Zugferd.Export
             var dueTo = DateTime.Now;
             if (paymentTerm != null)
             {
-                paymentTermDescription = paymentTerm.getDescriptions().ToString();
+                paymentTermDescription = string.Join("\r\n", paymentTerm.getDescriptions().toArray().Cast<string>());
                 // The due date must be present and parse with yyyyMMdd under the German culture
                 // (LCID 1031), or ParseExact throws.
                 dueTo = DateTime.ParseExact(paymentTerm.getDue().toString(), _dateTimeFormat, new CultureInfo(1031));
@@ -283,9 +286,9 @@ namespace valmetra.Zugferd.Export
             return new TradeSettlement
             {
                 PaymentReference = settlement.getPaymentReference()
-                , CurrencyCode = settlement.getCurrency().getName()
-                , Total = monetarySummation.getLineTotal().getValue().doubleValue()
-                , TaxBasisTotalAmount = monetarySummation.getLineTotal().getValue().doubleValue()
+                , CurrencyCode = settlement.getCurrency().name()
+                , Total = monetarySummation.getTaxBasisTotal().getValue().doubleValue()
+                , TaxBasisTotalAmount = monetarySummation.getTaxBasisTotal().getValue().doubleValue()
                 , TaxTotalAmount = monetarySummation.getTaxTotal().getValue().doubleValue()
                 , GrandTotalAmount = monetarySummation.getGrandTotal().getValue().doubleValue()
                 , PaymentTermDescription = paymentTermDescription
@@ -369,9 +372,7 @@ namespace valmetra.Zugferd.Export
                     UstId = buyerUstIdRegistration != null ? buyerUstIdRegistration.getTaxNumber() : string.Empty,
                     VatNo = buyerVatRegistration != null ? buyerVatRegistration.getTaxNumber() : string.Empty,
                 };
-            // The buyer's id, not the agreement's buyer reference, is used as BuyerReference on
-            // read.
-            response.BuyerReference = buyer.getId();
+            response.BuyerReference = agrement.getBuyerReference();
             response.DeliveryTerms = agrement.getDeliveryTerms();
 
             return response;
@@ -461,9 +462,10 @@ namespace valmetra.Zugferd.Export
             var tradeTaxes = new List<TradeTax>();
             var allowanceCharges = new List<SpecifiedAllowanceCharge>();
             var totalAllowanceCharge = 0d;
-            // Indicator false marks a discount and true a surcharge. Every entry's ActualAmount is
-            // added to totalAllowanceCharge either way. Each entry is tagged as VAT category S at
-            // its CalculationPercent.
+            var totalCharge = 0d;
+            // Indicator false marks a discount and true a surcharge. A discount's ActualAmount is
+            // added to totalAllowanceCharge and a surcharge's to totalCharge. Each entry is tagged
+            // as VAT category S at its CalculationPercent.
             foreach (var tradeAllowanceCharge in invoiceDetails.TradeAllowanceCharges)
             {
                 var allowanceCharge = new SpecifiedAllowanceCharge();
@@ -476,9 +478,10 @@ namespace valmetra.Zugferd.Export
                     allowanceCharge.setSurcharge();
                 }
 
-                allowanceCharge.setActual(new Amount(new BigDecimal(tradeAllowanceCharge.ActualAmount),
+                allowanceCharge.setActual(new Amount(new BigDecimal(tradeAllowanceCharge.ActualAmount.ToString(CultureInfo.InvariantCulture)),
                     CurrencyCode.EUR));
-                totalAllowanceCharge += tradeAllowanceCharge.ActualAmount;
+                totalAllowanceCharge += tradeAllowanceCharge.Indicator ? 0 : tradeAllowanceCharge.ActualAmount;
+                totalCharge += tradeAllowanceCharge.Indicator ? tradeAllowanceCharge.ActualAmount : 0;
                 allowanceCharge.setBasis(new Amount(new BigDecimal(tradeAllowanceCharge.BasisAmount),
                     CurrencyCode.EUR));
                 allowanceCharge.setReason(tradeAllowanceCharge.Reason);
@@ -500,38 +503,38 @@ namespace valmetra.Zugferd.Export
                     {
                         Percentage = y.Key, Amount = y.Sum(z => z.GrossTotalLine),
                         AllowanceAmount = invoiceDetails.TradeAllowanceCharges
-                            .Where(j => j.CalculationPercent == y.Key.TaxPercentage).Sum(k => k.ActualAmount)
+                            .Where(j => j.CalculationPercent == y.Key.TaxPercentage).Sum(k => k.Indicator ? -k.ActualAmount : k.ActualAmount)
                     }
                 );
             foreach (var taxItem in taxGroups)
             {
-                // The tax per rate is taken from the group's line totals minus the allowance
-                // amounts whose CalculationPercent equals that rate exactly, rounded half away
-                // from zero to cents. Example: lines 810 at 19 and an allowance of 10 at 19 give
-                // basis 800 and tax 152.00. An allowance whose percent matches no line rate is
-                // left out of every basis.
+                // The tax per rate is taken from the group's line totals minus the discounts and
+                // plus the surcharges whose CalculationPercent equals that rate exactly, rounded
+                // half away from zero to cents. Example: lines 810 at 19 and an allowance of 10
+                // at 19 give basis 800 and tax 152.00. An allowance whose percent matches no line
+                // rate is left out of every basis.
                 var calculatedTax = Math.Round((taxItem.Amount - taxItem.AllowanceAmount) * (taxItem.Percentage.TaxPercentage / 100), 2, MidpointRounding.AwayFromZero);
                 // The percentage goes through ToString so BigDecimal gets the short decimal text,
                 // e.g. "19", rather than the double's binary expansion.
-                var tax = new TradeTax().setPercentage(new BigDecimal(taxItem.Percentage.TaxPercentage.ToString()))
+                var tax = new TradeTax().setPercentage(new BigDecimal(taxItem.Percentage.TaxPercentage.ToString(CultureInfo.InvariantCulture)))
                     .setCalculated(new Amount(new BigDecimal(calculatedTax),
                         CurrencyCode.EUR)).setBasis(new Amount(new BigDecimal(taxItem.Amount - taxItem.AllowanceAmount),
                         CurrencyCode.EUR)).setType(TaxCode.VAT);
                 tradeTaxes.Add(tax);
             }
 
-            // The line total is Total plus the summed allowance amounts, while the tax basis total
-            // is Total itself, so Total is expected to be net after allowances. Example: Total 800
-            // with allowances of 10 gives a line total of 810 and a basis of 800. The tax and
-            // grand totals are copied from the input, not recomputed from the groups above.
-            // Currency is always EUR.
+            // The line total is Total plus the summed discounts minus the summed surcharges, while
+            // the tax basis total is Total itself, so Total is expected to be net after allowances
+            // and charges. Example: Total 800 with discounts of 10 gives a line total of 810 and a
+            // basis of 800. The tax and grand totals are copied from the input, not recomputed
+            // from the groups above. Currency is always EUR.
             var settlement = new Settlement().setPaymentReference(invoiceDetails.TradeSettlement.PaymentReference)
                 .setCurrency(CurrencyCode.EUR)
                 .setMonetarySummation(new MonetarySummation()
                     .setLineTotal(new Amount(
-                        new BigDecimal(invoiceDetails.TradeSettlement.Total + totalAllowanceCharge),
+                        new BigDecimal(invoiceDetails.TradeSettlement.Total + totalAllowanceCharge - totalCharge),
                         CurrencyCode.EUR))
-                    .setChargeTotal(new Amount(0, CurrencyCode.EUR))
+                    .setChargeTotal(new Amount(new BigDecimal(totalCharge), CurrencyCode.EUR))
                     .setAllowanceTotal(new Amount(new BigDecimal(totalAllowanceCharge),CurrencyCode.EUR))
                     .setTaxBasisTotal(new Amount(
                         new BigDecimal(invoiceDetails.TradeSettlement.Total),
@@ -775,7 +778,8 @@ namespace valmetra.Zugferd.Export
         public static Invoice GetXmlInvoiceFromPdf(string filePath)
         {
             Init();
-            var generatedInvoice = _handler.extractInvoice(new FileInputStream(filePath));
+            using var inputStream = new FileInputStream(filePath);
+            var generatedInvoice = _handler.extractInvoice(inputStream);
             return CreateZugferdInvoiceFromInvoice(generatedInvoice);
         }
     }

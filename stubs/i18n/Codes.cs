@@ -27,6 +27,6 @@ namespace com.neovisionaries.i18n
             this.code = code;
         }
 
-        public string getName() => code;
+        public string name() => code;
     }
 }

@@ -50,6 +50,8 @@ namespace io.konik.zugferd.entity.trade
 
         public Agreement setBuyer(TradeParty buyer) { this.buyer = buyer; return this; }
 
+        public string getBuyerReference() => buyerReference;
+
         public Agreement setBuyerReference(string buyerReference) { this.buyerReference = buyerReference; return this; }
 
         public string getDeliveryTerms() => deliveryTerms?.code;
@@ -99,7 +101,7 @@ namespace io.konik.zugferd.entity.trade
 
         public CurrencyCode getCurrency() => currency == null ? null : new CurrencyCode(currency);
 
-        public Settlement setCurrency(CurrencyCode currency) { this.currency = currency.getName(); return this; }
+        public Settlement setCurrency(CurrencyCode currency) { this.currency = currency.name(); return this; }
 
         public MonetarySummation getMonetarySummation() => monetarySummation;
 
@@ -132,6 +134,8 @@ namespace io.konik.zugferd.entity.trade
         public MonetarySummation setChargeTotal(Amount chargeTotal) { this.chargeTotal = chargeTotal; return this; }
 
         public MonetarySummation setAllowanceTotal(Amount allowanceTotal) { this.allowanceTotal = allowanceTotal; return this; }
+
+        public Amount getTaxBasisTotal() => taxBasisTotal;
 
         public MonetarySummation setTaxBasisTotal(Amount taxBasisTotal) { this.taxBasisTotal = taxBasisTotal; return this; }
 

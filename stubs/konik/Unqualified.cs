@@ -19,11 +19,7 @@ namespace io.konik.zugferd.unqualified
         public Amount(BigDecimal value, CurrencyCode currency)
         {
             this.value = value.ToString();
-            this.currency = currency.getName();
-        }
-
-        public Amount(long value, CurrencyCode currency) : this(new BigDecimal(value), currency)
-        {
+            this.currency = currency.name();
         }
 
         public BigDecimal getValue() => new BigDecimal(value);

@@ -46,6 +46,10 @@ namespace valmetra.Zugferd.Tests
             {
                 var destination = Path.GetTempFileName();
                 ZugferdHelper.AppendPdfWithZugferdXml(source, xmlPath, destination);
+                foreach (var path in new[] { source, xmlPath, destination })
+                {
+                    File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+                }
 
                 Assert.Equal(pages, PdfReader.Open(destination, PdfDocumentOpenMode.Import).PageCount);
                 var fromPdf = ZugferdHelper.GetXmlInvoiceFromPdf(destination);

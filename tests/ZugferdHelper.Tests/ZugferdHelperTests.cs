@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -119,6 +120,38 @@ namespace valmetra.Zugferd.Tests
         }
 
         [Fact]
+        public void GenerateZugferdXml_AddsASurchargeToTheChargeTotalAndToItsTaxBasis()
+        {
+            var invoice = CreateSampleInvoice();
+            invoice.InvoiceDetails.TradeAllowanceCharges[0].Indicator = true;
+            invoice.InvoiceDetails.TradeSettlement.Total = 260;
+
+            var settlement = XElement.Parse(ZugferdHelper.GenerateZugferdXml(invoice)).Descendants(Ram + "ApplicableSupplyChainTradeSettlement").Single();
+
+            Assert.Equal("110.00", settlement.Element(Ram + "ApplicableTradeTax").Element(Ram + "BasisAmount").Value);
+            var totals = settlement.Element(Ram + "SpecifiedTradeSettlementMonetarySummation").Elements().Take(4).Select(total => total.Value);
+            Assert.Equal(new[] { "250.00", "10.00", "0.00", "260.00" }, totals);
+        }
+
+        [Fact]
+        public void GenerateZugferdXml_WritesAFractionalRateUnderADecimalCommaCulture()
+        {
+            var invoice = CreateSampleInvoice();
+            invoice.InvoiceDetails.Positions[1].TaxPercentage = 5.5;
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var document = XElement.Parse(ZugferdHelper.GenerateZugferdXml(invoice));
+                Assert.Contains("5.50", document.Descendants(Ram + "ApplicablePercent").Select(percent => percent.Value));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void GenerateZugferdXml_NamesACreditNoteAndDropsEmptyElementsOnlyWhenAsked()
         {
             var invoice = CreateSampleInvoice();
@@ -150,13 +183,13 @@ namespace valmetra.Zugferd.Tests
                 agreement.SellerTradeParty.SpecifiedTaxRegistration.UstId));
             Assert.Equal(("Kunde AG", "Marktplatz 2", "DE222222222"), (agreement.BuyerTradeParty.Name,
                 agreement.BuyerTradeParty.Street, agreement.BuyerTradeParty.SpecifiedTaxRegistration.UstId));
-            Assert.Equal("K-42", agreement.BuyerReference);
+            Assert.Equal("B-REF", agreement.BuyerReference);
             Assert.Equal("frei Haus", agreement.DeliveryTerms);
             Assert.Equal(new DateTime(2026, 3, 2), invoice.InvoiceDetails.TradeDelivery.OccurrenceDateTime);
             var settlement = invoice.InvoiceDetails.TradeSettlement;
             Assert.Equal(("RE-2026-001", "EUR", "DE89370400440532013000", "COBADEFFXXX"),
                 (settlement.PaymentReference, settlement.CurrencyCode, settlement.Iban, settlement.Bic));
-            Assert.Equal((250d, 250d, 27.6, 267.6), (settlement.Total, settlement.TaxBasisTotalAmount,
+            Assert.Equal((240d, 240d, 27.6, 267.6), (settlement.Total, settlement.TaxBasisTotalAmount,
                 settlement.TaxTotalAmount, settlement.GrandTotalAmount));
             var positions = invoice.InvoiceDetails.Positions
                 .Select(p => $"{p.LineId}|{p.Name}|{p.Description}|{p.ArticleNo}|{p.Quantity}|{p.QuantityUnit}|{p.PricePerItem}|{p.TaxPercentage}|{p.TotalLineNet}");
@@ -198,6 +231,7 @@ namespace valmetra.Zugferd.Tests
       </ram:SpecifiedTradePaymentTerms>
       <ram:SpecifiedTradeSettlementMonetarySummation>
         <ram:LineTotalAmount currencyID=""EUR"">12.00</ram:LineTotalAmount>
+        <ram:TaxBasisTotalAmount currencyID=""EUR"">12.00</ram:TaxBasisTotalAmount>
         <ram:TaxTotalAmount currencyID=""EUR"">2.28</ram:TaxTotalAmount>
         <ram:GrandTotalAmount currencyID=""EUR"">14.28</ram:GrandTotalAmount>
       </ram:SpecifiedTradeSettlementMonetarySummation>
@@ -221,7 +255,7 @@ namespace valmetra.Zugferd.Tests
 
             var settlement = invoice.InvoiceDetails.TradeSettlement;
             Assert.Equal(new DateTime(2026, 2, 9), settlement.DueTo);
-            Assert.Equal("[Zahlbar in 30 Tagen]", settlement.PaymentTermDescription);
+            Assert.Equal("Zahlbar in 30 Tagen", settlement.PaymentTermDescription);
             var seller = invoice.InvoiceDetails.TradeAgreement.SellerTradeParty;
             Assert.Equal(("AT", "201/113/40209", "ATU12345678"), (seller.CountryId, seller.SpecifiedTaxRegistration.VatNo, seller.SpecifiedTaxRegistration.UstId));
             Assert.Equal("Erika Muster", invoice.InvoiceDetails.TradeAgreement.BuyerTradeParty.PersonName);
