@@ -51,7 +51,7 @@ namespace valmetra.Zugferd.Export
 
         private static bool _initialized;
 
-        private static InvoiceTransformer _formatter;
+        private static InvoiceTransformer _transformer;
 
         private static PdfHandler _handler;
 
@@ -59,7 +59,7 @@ namespace valmetra.Zugferd.Export
         {
             Init();
             using var inputStream = new FileInputStream(filePath);
-            var invoice = _formatter.toModel(inputStream);
+            var invoice = _transformer.toModel(inputStream);
             return CreateZugferdInvoiceFromInvoice(invoice);
         }
 
@@ -79,7 +79,7 @@ namespace valmetra.Zugferd.Export
             // find the Konik types. It has to run before the transformer and handler below are
             // constructed.
             Startup.addBootClassPathAssembly(typeof(ObjectFactory).Assembly);
-            _formatter = new InvoiceTransformer();
+            _transformer = new InvoiceTransformer();
             _handler = new PdfHandler();
             _initialized = true;
             WarmUpZugferdHelper();
@@ -107,7 +107,7 @@ namespace valmetra.Zugferd.Export
             var trade = CreateTradeForInvoice(zugferdInvoice.InvoiceDetails);
 
             mappedInvoice.setTrade(trade);
-            var xmlString = Encoding.UTF8.GetString(_formatter.fromModel(mappedInvoice));
+            var xmlString = Encoding.UTF8.GetString(_transformer.fromModel(mappedInvoice));
             var xDoc = XElement.Parse(xmlString);
             xDoc.Descendants();
             foreach (XElement node in xDoc.Descendants().Where(x => x.Name.ToString().Contains("LineTotalAmount")
@@ -156,7 +156,7 @@ namespace valmetra.Zugferd.Export
         {
             Init();
             using var xmlStream = new FileInputStream(xmlPath);
-            var invoice = _formatter.toModel(xmlStream);
+            var invoice = _transformer.toModel(xmlStream);
 
             using var inputStream = new FileInputStream(sourcePdfPath);
             using var outputStream = new FileOutputStream(destinationPath);
