@@ -245,9 +245,9 @@ namespace valmetra.Zugferd.Export
                 return null;
             }
 
-            var dateTimeString = DateTime.ParseExact(occurrenceZfDate.toString(), _dateTimeFormat,
+            var occurrenceDate = DateTime.ParseExact(occurrenceZfDate.toString(), _dateTimeFormat,
                 new CultureInfo(1031));
-            return new TradeDelivery {OccurrenceDateTime = dateTimeString};
+            return new TradeDelivery {OccurrenceDateTime = occurrenceDate};
         }
 
         /// <summary>
@@ -300,11 +300,11 @@ namespace valmetra.Zugferd.Export
 
         private static TradeAgreement CreateTradeAgreementFromInvoice(io.konik.zugferd.Invoice invoice)
         {
-            var agrement = invoice.getTrade().getAgreement();
-            var seller = agrement.getSeller();
+            var agreement = invoice.getTrade().getAgreement();
+            var seller = agreement.getSeller();
             var sellerAddress = seller.getAddress();
 
-            var buyer = agrement.getBuyer();
+            var buyer = agreement.getBuyer();
 
             var buyerAddress = buyer.getAddress();
 
@@ -372,8 +372,8 @@ namespace valmetra.Zugferd.Export
                     UstId = buyerUstIdRegistration != null ? buyerUstIdRegistration.getTaxNumber() : string.Empty,
                     VatNo = buyerVatRegistration != null ? buyerVatRegistration.getTaxNumber() : string.Empty,
                 };
-            response.BuyerReference = agrement.getBuyerReference();
-            response.DeliveryTerms = agrement.getDeliveryTerms();
+            response.BuyerReference = agreement.getBuyerReference();
+            response.DeliveryTerms = agreement.getDeliveryTerms();
 
             return response;
         }
@@ -382,13 +382,13 @@ namespace valmetra.Zugferd.Export
         {
             var header = invoice.getHeader();
             var notes = header.getNotes();
-            var dateTimeString = DateTime.ParseExact(header.getIssued().toString(), _dateTimeFormat,
+            var issuedDate = DateTime.ParseExact(header.getIssued().toString(), _dateTimeFormat,
                 new CultureInfo(1031));
             // All contents of all notes are flattened and joined with CRLF into one string, in
             // document order.
             var noteSets = notes.toArray().Cast<Note>().Select(note => note.getContents().toArray().Cast<string>());
             return new InvoiceHeader
-                {InvoiceNo = header.getInvoiceNumber(), Note = string.Join("\r\n", noteSets.SelectMany(contents => contents)), InvoiceDate = dateTimeString};
+                {InvoiceNo = header.getInvoiceNumber(), Note = string.Join("\r\n", noteSets.SelectMany(contents => contents)), InvoiceDate = issuedDate};
         }
 
         private static io.konik.zugferd.entity.trade.Trade CreateTradeForInvoice(InvoiceDetails invoiceDetails)
@@ -779,8 +779,8 @@ namespace valmetra.Zugferd.Export
         {
             Init();
             using var inputStream = new FileInputStream(filePath);
-            var generatedInvoice = _handler.extractInvoice(inputStream);
-            return CreateZugferdInvoiceFromInvoice(generatedInvoice);
+            var invoice = _handler.extractInvoice(inputStream);
+            return CreateZugferdInvoiceFromInvoice(invoice);
         }
     }
 
