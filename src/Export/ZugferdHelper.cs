@@ -109,7 +109,6 @@ namespace valmetra.Zugferd.Export
             mappedInvoice.setTrade(trade);
             var xmlString = Encoding.UTF8.GetString(_transformer.fromModel(mappedInvoice));
             var xDoc = XElement.Parse(xmlString);
-            xDoc.Descendants();
             foreach (XElement node in xDoc.Descendants().Where(x => x.Name.ToString().Contains("LineTotalAmount")
                                                                      || x.Name.ToString().Contains("ChargeTotalAmount")
 
