@@ -1,7 +1,7 @@
 namespace valmetra.Zugferd.Helper
 {
     /// <summary>
-    /// Pairs a tax percentage with an amount. The class name differs from its file name.
+    /// Pairs a tax percentage with an amount.
     /// </summary>
     public class AdditionalTaxInformations
     {
